@@ -1,0 +1,42 @@
+namespace DCFramework.Worker
+{
+    public class DCJobWorker
+    {
+        public DCJobWorker(DCTask job)
+            : this(job, null)
+        { 
+        }
+
+        private DCTask dCTask = null;
+        private DCAppDomain targetAppDomain = null;
+
+        public DCJobWorker(DCTask job,DCAppDomain domain)
+        {
+            this.dCTask = job;
+            this.targetAppDomain = domain;
+        }
+
+
+        public object Excute()
+        {
+            DCAppDomain appDomain = null;
+            if (this.targetAppDomain != null)
+            {
+                return this.targetAppDomain.Call(dCTask.TargetTypeFullName,dCTask.XmlTargetObject,dCTask.TargetMethodName);
+            }
+            else
+            {
+                appDomain = new DCAppDomain("Temporary", this.dCTask.DependencyAsmList);
+                try
+                {
+                    object result = appDomain.Call(dCTask.TargetTypeFullName, dCTask.XmlTargetObject, dCTask.TargetMethodName);
+                    return result;
+                }
+                finally
+                {
+                    appDomain.Terminate();
+                }
+            }
+        }
+    }
+}

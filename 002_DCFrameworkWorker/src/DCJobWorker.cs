@@ -1,3 +1,5 @@
+using DCFramework.Protocol;
+
 namespace DCFramework.Worker
 {
     public class DCJobWorker

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using DCFramework.Protocol;
 using DCFramework.Worker;
 using ESBasic.Helpers;
@@ -49,6 +51,45 @@ namespace DCFramework.Tests
             manager.CreateAppDomain("other", null);
             manager.Dispose();
             Assert.Empty(manager.GetAll());
+        }
+    }
+
+    /// <summary>
+    /// One worker for the whole test run, started as its program starts it, on a free loopback port.
+    /// </summary>
+    internal static class TestWorker
+    {
+        public static readonly IDCService Service = Start();
+
+        private static IDCService Start()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Program.Start(port);
+            return (IDCService)Activator.GetObject(typeof(IDCService), "tcp://127.0.0.1:" + port + "/" + Program.ServiceUri);
+        }
+    }
+
+    public class WorkerServiceTests
+    {
+        [Fact]
+        public void NamedDomainComputesOverRemotingUntilTerminated()
+        {
+            string domainID = TestWorker.Service.CreateDCAppDomain(DCAppDomainManagerTests.TestAssembly());
+            Assert.Equal(55, TestWorker.Service.Compute(DCAppDomainManagerTests.SumTaskCall("Sum", null), domainID));
+            Assert.Equal(1, TestWorker.Service.Compute(DCAppDomainManagerTests.SumTaskCall("Count", null), domainID));
+            Assert.Equal(2, TestWorker.Service.Compute(DCAppDomainManagerTests.SumTaskCall("Count", null), domainID));
+            TestWorker.Service.TerminateDCAppDomain(domainID);
+            Assert.Equal(1, TestWorker.Service.Compute(DCAppDomainManagerTests.SumTaskCall("Count", DCAppDomainManagerTests.TestAssembly()), domainID));
+        }
+
+        [Fact]
+        public void FailingMethodReachesTheCallerAsAnException()
+        {
+            Exception exception = Assert.ThrowsAny<Exception>(() => TestWorker.Service.Compute(DCAppDomainManagerTests.SumTaskCall("Fail", DCAppDomainManagerTests.TestAssembly()), null));
+            Assert.Equal("Fail was called", exception.InnerException.Message);
         }
     }
 }

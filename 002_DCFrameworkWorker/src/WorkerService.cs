@@ -4,7 +4,7 @@ using DCFramework.Protocol;
 
 namespace DCFramework.Worker
 {
-    public class WorkerService:MarshalByRefObject,IWorkerService
+    public class WorkerService:MarshalByRefObject,IWorkerService,IDCService
     {
         private DCAppDomainManager dCAppDomainManager = null;
 
@@ -27,6 +27,26 @@ namespace DCFramework.Worker
         public void TerminateAppDomain(string domainID)
         {
             this.dCAppDomainManager.TerminateAppDomain(domainID);
+        }
+
+        public string CreateDCAppDomain(IList<byte[]> assemblyList)
+        {
+            string domainID = Guid.NewGuid().ToString();
+            this.CreateAppDomain(domainID, assemblyList);
+            return domainID;
+        }
+
+        public void TerminateDCAppDomain(string domainID)
+        {
+            this.TerminateAppDomain(domainID);
+        }
+
+        /// <summary>
+        /// The service stays offered however long it is idle.
+        /// </summary>
+        public override object InitializeLifetimeService()
+        {
+            return null;
         }
     }
 }

@@ -20,9 +20,17 @@ namespace DCFramework.Worker
             this.appDomainCoagentTP = (AppDomainCoagent)this.appDomain.CreateInstanceAndUnwrap("DCFramework.Worker", "DCFramework.Worker.AppDomainCoagent");
             if ( assemblyList != null)
             {
-                foreach (byte[] buff in assemblyList)
+                try
                 {
-                    this.appDomainCoagentTP.LoadAssemblyFrom(buff);
+                    foreach (byte[] buff in assemblyList)
+                    {
+                        this.appDomainCoagentTP.LoadAssemblyFrom(buff);
+                    }
+                }
+                catch
+                {
+                    AppDomain.Unload(this.appDomain);
+                    throw;
                 }
             }
         }

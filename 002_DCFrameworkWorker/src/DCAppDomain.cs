@@ -29,7 +29,7 @@ namespace DCFramework.Worker
                 }
                 catch
                 {
-                    AppDomain.Unload(this.appDomain);
+                    this.Terminate();
                     throw;
                 }
             }

@@ -21,18 +21,16 @@ namespace DCFramework.Worker
 
         public object Excute()
         {
-            DCAppDomain appDomain = null;
             if (this.targetAppDomain != null)
             {
                 return this.targetAppDomain.Call(dCTask.TargetTypeFullName,dCTask.XmlTargetObject,dCTask.TargetMethodName);
             }
             else
             {
-                appDomain = new DCAppDomain("Temporary", this.dCTask.DependencyAsmList);
+                DCAppDomain appDomain = new DCAppDomain("Temporary", this.dCTask.DependencyAsmList);
                 try
                 {
-                    object result = appDomain.Call(dCTask.TargetTypeFullName, dCTask.XmlTargetObject, dCTask.TargetMethodName);
-                    return result;
+                    return appDomain.Call(dCTask.TargetTypeFullName, dCTask.XmlTargetObject, dCTask.TargetMethodName);
                 }
                 finally
                 {
